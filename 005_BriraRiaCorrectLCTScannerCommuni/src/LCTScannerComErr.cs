@@ -1,8 +1,4 @@
-using Nova.LCT.GigabitSystem.DataClass;
 using System.Windows.Forms;
-using Nova.LCT.CorrectionProtocol;
-using BriraRia.Correct.Log;
-using Nova.LCT3.Utilities;
 
 namespace BriraRia.Correct.LCTScannerCommunicate
 {

@@ -1,0 +1,1 @@
+namespace Examples { class Program { static void Main() {} } }
