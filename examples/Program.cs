@@ -24,6 +24,8 @@ namespace Examples
                 case "lum" when args.Length == 3:
                     Lum(args[1], args[2]);
                     return 0;
+                case "saturation":
+                    return Saturation.Run(args);
                 default:
                     Console.WriteLine("usage: Examples.exe compute <screenCols> <screenRows> <top> <bottom> <left> <right> <image> <subCols> <subRows>");
                     Console.WriteLine("       Examples.exe matrix <row> <row> ...   (a row is comma-separated, e.g. 1,2)");

@@ -2,34 +2,17 @@ using System;
 using System.Collections.Generic;
 using CameraCtrl;
 using System.Windows.Forms;
-using LCD_Correction.DataGridViewData;
-using LCD_Correction;
 using System.Drawing;
-using CustomComponent;
 
-using Nova.Correct.UI.Forms;
 
-using Nova.LCT.CorrectionProtocol; 
 using Nova.Correct.CameraInterface;
 
-using Nova.Correct.RegularCalibration;
 using Nova.Correct.Saturability;
 
-using NovaColore3D.NovaException;
-using LCD_Correction.DataStruct;
 
 using Nova.Correct.Application;
-using Nova.LCT.GigabitEthernet;
-using Nova.LCT.GigabitEthernet.Modules.FS25;
-using Operation = Nova.LCT.GigabitEthernet.Modules.FS25.OperationFS5206HMCU;
-using ProtocolFS25 = Nova.LCT.GigabitEthernet.Modules.FS25.Protocol;
-using ProtocolFS65 = Nova.LCT.GigabitEthernet.Modules.FS65.Protocol;
-using ProtocolFS26 = Nova.LCT.GigabitEthernet.Modules.FS26p.Protocol;
-using Nova.Common;
-using LCD_Correction.FunctionForm;
-using GammaParamSet = System.Collections.Generic.Dictionary<GammaInfoParam, System.String>;
-using Nova.Correct.Application.Comm;
 using Nova.Correct.Base;
+using BriraRia.CommonClass;
 
 namespace Nova.Correct.FullScreen.NewCorrect
 {

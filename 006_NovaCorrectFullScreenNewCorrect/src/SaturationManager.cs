@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Nova.Correct.Base;
 using Nova.Correct.Application;
-using Nova.LCT.CorrectionProtocol;
+using BriraRia.CommonClass;
 using System.IO;
 using System.Windows.Forms;
 using System.Threading;
