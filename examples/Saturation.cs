@@ -25,6 +25,7 @@ namespace Examples
             manager.SatuationConfig = new SatuationConfig();
             List<StepsType> steps = new List<StepsType>();
             List<string> rest = new List<string>();
+            bool qsi = false;
             for (int i = 1; i < args.Length; i++)
             {
                 switch (args[i])
@@ -32,7 +33,7 @@ namespace Examples
                     case "--auto": manager.SatuationConfig.BIsAuto = true; manager.SatuationConfig.AutoTimes = int.Parse(args[++i]); break;
                     case "--black": manager.IsSetBlack = true; steps.Add(StepsType.SATURATION_GETRBLACK); break;
                     case "--area": manager.IsAutoArea = true; break;
-                    case "--qsi": manager.ICameraController = new CameraCtrl.QSICameratrl(); break;
+                    case "--qsi": qsi = true; break;
                     case "--hw": manager.IsSupportHWDisplay = true; break;
                     case "--big": manager.VisualAngleInfo = new VisualAngleInfo { IsBigVisualAngle = true, CurrentCol = 1, CurrentRow = 1 }; break;
                     default: rest.Add(args[i]); break;
@@ -44,7 +45,7 @@ namespace Examples
                 return 1;
             }
             string[] photos = rest.GetRange(2, rest.Count - 2).ConvertAll(Path.GetFullPath).ToArray();
-            StandInCamera camera = manager.ICameraController is CameraCtrl.QSICameratrl ? new CameraCtrl.QSICameratrl(photos) : new StandInCamera(photos);
+            StandInCamera camera = qsi ? new CameraCtrl.QSICameratrl(photos) : new StandInCamera(photos);
             StandInLedController controller = new StandInLedController();
             int width, height;
             CameraImageProcessor.LoadRgb(photos[0], out width, out height);
@@ -56,6 +57,8 @@ namespace Examples
             manager.CameraProperys = new RGBCameraPro { RLed = setting, GLed = setting, BLed = setting };
             StepDispatcher.StrFileFloder = Path.Combine(Path.GetTempPath(), "saturation-example");
             Directory.CreateDirectory(StepDispatcher.StrFileFloder);
+            // SaturationManager also copies each JPEG to a path relative to the working folder.
+            Environment.CurrentDirectory = StepDispatcher.StrFileFloder;
             Console.WriteLine("photos are written to " + StepDispatcher.StrFileFloder);
             if (manager.VisualAngleInfo != null)
             {
@@ -72,9 +75,9 @@ namespace Examples
             manager.SetDisplayNotOnLineEvent += (s, e) => Console.WriteLine("display not online: {0}", e.CurrectLedColorType);
             manager.AreaLocateParamEvent += (s, e) =>
             {
-                // The host answers the manual location with the whole photo less a 2-pixel margin.
-                Console.WriteLine("corners rejected: {0}; using the photo less its margin", string.Join(" ", e.RectPoint));
-                e.RectPoint = new[] { new Point(2, 2), new Point(width - 3, 2), new Point(width - 3, height - 3), new Point(2, height - 3) };
+                // The host answers the manual location with the corners moved off the photo's border.
+                e.RectPoint = Array.ConvertAll(e.RectPoint, p => new Point(Math.Min(Math.Max(p.X, 1), width - 2), Math.Min(Math.Max(p.Y, 1), height - 2)));
+                Console.WriteLine("corners rejected; the host gives {0}", string.Join(" ", e.RectPoint));
             };
             manager.CurrentEndStepEvent += (s, e) =>
             {

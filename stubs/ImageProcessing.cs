@@ -167,7 +167,7 @@ namespace Nova.Correct.Application
         /// <summary>
         /// Corners of the lit screen (top-left, top-right, bottom-right, bottom-left): the lit
         /// pixels (above the middle of the darkest and brightest level) furthest towards each
-        /// corner. An image without a lit part (less than 32 levels between darkest and
+        /// corner. An image without a lit part (less than 16 levels between darkest and
         /// brightest) fails.
         /// </summary>
         public static uint LocateRect(byte[] gray, int width, int height, ref Point[] corners)
@@ -178,7 +178,7 @@ namespace Nova.Correct.Application
                 min = Math.Min(min, gray[i]);
                 max = Math.Max(max, gray[i]);
             }
-            if (max - min < 32)
+            if (max - min < 16)
             {
                 return (uint)ErrType.ERR_SATURATION_LOCATEERR;
             }

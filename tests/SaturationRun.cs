@@ -72,12 +72,15 @@ namespace LedCorrection.Tests
         }
 
         /// <summary>
-        /// Queues the steps and waits for the end events that are expected, then checks that no
-        /// further step ends.
+        /// Queues the steps (if any: a test may have queued its own) and waits for the end events
+        /// that are expected, then checks that no further step ends.
         /// </summary>
         public void Run(int expectedEnds, params StepsType[] steps)
         {
-            Manager.AddSaturationStepStart(new List<StepsType>(steps));
+            if (steps.Length > 0)
+            {
+                Manager.AddSaturationStepStart(new List<StepsType>(steps));
+            }
             for (int i = 0; i < expectedEnds; i++)
             {
                 Assert.True(_ended.Wait(30000), "step did not end");

@@ -2502,6 +2502,7 @@ namespace Nova.Correct.FullScreen.NewCorrect
 
                 int saturation;
                 int imageArea, pSatuationPercent;
+                targetPoint = null;
                 UInt32 unRetValue = CountImageSaturation(currentColor, _currentLedZoneInfo.CurrentState, _imageDataInfo.ImageDataBuffer, _cameraInfo.NImageWidth, _cameraInfo.NImageHeight, (int)(tCrteriaAE - _cameraInfo.FBackground), _cameraInfo.FBackground, out saturation, out  pSatuationPercent, out imageArea);
 
                 if (unRetValue != (uint)ErrType.ERR_SATURATION_NORMALEND)
