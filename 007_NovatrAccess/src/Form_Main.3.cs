@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using Nova.trAccess.Excel;
-using Nova.trAccess.MHT;
-using Nova.trAccess.SerialNumber;
 using Nova.Windows.Forms;
 
 namespace Nova.trAccess

@@ -8,8 +8,6 @@ using System.IO;
 using Nova.Control.CorrectDataGridView;
 using System.Text.RegularExpressions;
 using Nova.Windows.Forms;
-using Nova.Resource.Language;
-using Nova.LanguageFile.AutoFormLanguageFile;
 
 namespace Nova.trAccess
 {

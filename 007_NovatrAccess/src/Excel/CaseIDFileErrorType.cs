@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Nova.Drawing.FontAdjust;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
