@@ -298,6 +298,7 @@ namespace Nova.trAccess
                     correctDataGrideView.ModifyDataGridValue(strkey);
                 }
             }
+            CheckCabinetResolution();
         }
         #endregion
 
