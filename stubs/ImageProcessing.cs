@@ -268,7 +268,7 @@ namespace Nova.Correct.Application
     public static class DrawImage
     {
         /// <summary>
-        /// Writes the 8-bit image as a JPEG, with the quadrilateral rect drawn in the colour when given.
+        /// Writes the 8-bit image as a JPEG (the callers pass no rect).
         /// </summary>
         public static void DrawRectImage(string filePath, byte[] gray, Point[] rect, int width, int height, LEDColorType color)
         {
@@ -285,13 +285,6 @@ namespace Nova.Correct.Application
                     Marshal.Copy(row, 0, bits.Scan0 + y * bits.Stride, bits.Stride);
                 }
                 bitmap.UnlockBits(bits);
-                if (rect != null)
-                {
-                    using (Graphics g = Graphics.FromImage(bitmap))
-                    {
-                        g.DrawPolygon(color == LEDColorType.LEDG ? Pens.Lime : color == LEDColorType.LEDB ? Pens.Blue : Pens.Red, rect);
-                    }
-                }
                 bitmap.Save(filePath, ImageFormat.Jpeg);
             }
         }
@@ -305,8 +298,8 @@ namespace Nova.Correct.Application
         }
 
         /// <summary>
-        /// Runs the converter (a quoted path with either separator) on the file; retValue is its
-        /// exit code, or -1 when it runs past timeout milliseconds (-1: no limit).
+        /// Runs the converter (a quoted path with either separator) on the file and waits for it
+        /// (the callers pass timeout -1: no limit); retValue is its exit code.
         /// </summary>
         public static void ExecuteCommand(string process, string options, string filePath, int timeout, ref int retValue)
         {
@@ -315,12 +308,7 @@ namespace Nova.Correct.Application
             startInfo.CreateNoWindow = true;
             using (Process converter = Process.Start(startInfo))
             {
-                if (!converter.WaitForExit(timeout))
-                {
-                    converter.Kill();
-                    retValue = -1;
-                    return;
-                }
+                converter.WaitForExit();
                 retValue = converter.ExitCode;
             }
         }

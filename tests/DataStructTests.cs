@@ -51,6 +51,9 @@ namespace LedCorrection.Tests
             Assert.True(stack.PushStack(ref s, 1));
             Assert.True(stack.PushStack(ref s, 2));
             Assert.False(stack.PushStack(ref s, 3));
+            Assert.True(stack.GetStackTop(ref s, ref e));
+            Assert.True(stack.GetStackTop(ref s, ref e));
+            Assert.Equal(2, e);
             Assert.True(stack.PopStack(ref s, ref e));
             Assert.Equal(2, e);
             Assert.True(stack.PopStack(ref s, ref e));

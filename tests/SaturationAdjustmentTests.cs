@@ -51,9 +51,10 @@ namespace LedCorrection.Tests
             _run.UseCamera(new StandInCamera(_run.Photo(Color.Gray, strayLight), _run.Photo(Color.FromArgb(102, 0, 0), SaturationRun.Screen, Color.Gray, strayLight)));
             _run.Manager.IsSetBlack = true;
 
-            _run.Run(2, StepsType.SATURATION_GETRBLACK, StepsType.SATURATION_R);
+            _run.Run(2, StepsType.SATURATION_GETGBLACK, StepsType.SATURATION_R);
 
             Assert.True(File.Exists(Path.Combine(StepDispatcher.StrFileFloder, "black.ppm")));
+            Assert.Equal(StepsType.SATURATION_GETGBLACK, _run.Ends[0].StepType);
             Assert.Equal(0u, _run.Ends[1].ErrType);
             Assert.Equal(100, _run.Saturations[0].ImageArea);
         }

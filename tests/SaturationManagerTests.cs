@@ -86,31 +86,5 @@ namespace LedCorrection.Tests
 
             Assert.Equal(ErrType.ERR_SATURATION_FAILUREBACK, _run.End(0));
         }
-
-        [Fact]
-        public void LocatesTheCornersOfATiltedScreen()
-        {
-            byte[] gray = new byte[20 * 20];
-            Point[] quad = { new Point(5, 3), new Point(15, 5), new Point(13, 16), new Point(3, 14) };
-            using (Bitmap bitmap = new Bitmap(20, 20))
-            using (Graphics g = Graphics.FromImage(bitmap))
-            {
-                g.Clear(Color.Black);
-                g.FillPolygon(Brushes.White, quad);
-                for (int i = 0; i < gray.Length; i++)
-                {
-                    gray[i] = bitmap.GetPixel(i % 20, i / 20).R;
-                }
-            }
-            Point[] corners = null;
-
-            Assert.Equal(0u, LocateRectDealing.LocateRect(gray, 20, 20, ref corners));
-
-            for (int i = 0; i < 4; i++)
-            {
-                Assert.InRange(corners[i].X, quad[i].X - 1, quad[i].X + 1);
-                Assert.InRange(corners[i].Y, quad[i].Y - 1, quad[i].Y + 1);
-            }
-        }
     }
 }

@@ -38,14 +38,13 @@ namespace DataStruct
         }
 
         /// <summary>
-        /// Removes the item as well as reading it, exactly like PopStack, so calling it twice
-        /// yields two different items.
+        /// Reads the top item and leaves it on the stack.
         /// </summary>
         public bool GetStackTop(ref IntStack s, ref int e)
         {
             if (!IsEmpty(ref s))
             {
-                e = s.data[s.top--];
+                e = s.data[s.top];
                 return true;
             }
             return false;

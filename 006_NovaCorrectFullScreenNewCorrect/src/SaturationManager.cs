@@ -598,8 +598,7 @@ namespace Nova.Correct.FullScreen.NewCorrect
             CurrentSatuationInfo satuationInfo = new CurrentSatuationInfo(0, 0);
             OnCurrentStartStepEvent(satuationInfo, (StepsType)stepType);
             UInt32 retunValue = GetCameraSaturationBack(StepDispatcher.StrFileFloder, currentColor, (StepsType)stepType);
-            // The end event always reports SATURATION_GETRBLACK, whichever colour was processed.
-            OnCurrentEndStepEvent(satuationInfo, StepsType.SATURATION_GETRBLACK, retunValue);
+            OnCurrentEndStepEvent(satuationInfo, stepType, retunValue);
             if (retunValue != (uint)ErrType.ERR_SATURATION_NORMALEND)
             {
                 ClearAllSteps();

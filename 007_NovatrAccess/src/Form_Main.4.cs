@@ -99,7 +99,6 @@ namespace Nova.trAccess
         private string str_ColSetOver = "Every cabinet of this column already has a resolution.";
         private string str_CreateGridFirst = "Create the cabinet grid first.";
         private string str_Number = "Set name";
-        private string str_SelectOneCabinetToName = "Select one cabinet to name.";
         private string str_SourceTypeError = "A source database is a .db, .mdb, .mdf or .edb file.";
         private string str_SourceLoadFail = "The source database could not be opened: ";
         private string str_ScreenSize = "Screen: {0} x {1}";
@@ -182,6 +181,8 @@ namespace Nova.trAccess
         private void button_StartDividing_Click(object sender, EventArgs e)
         {
             _isDividingExit = false;
+            _recordInfo.Clear();
+            ShowRecordInfo();
             new Thread(StartDividing) { IsBackground = true }.Start();
         }
 
@@ -331,7 +332,7 @@ namespace Nova.trAccess
         }
 
         /// <summary>
-        /// By hand the one selected cabinet gets the name. Automatically the selected cabinets are
+        /// By hand each selected cabinet gets the name. Automatically the selected cabinets are
         /// numbered on from the name's last number, padded to numberWidth, by rows or columns from
         /// the chosen corner; a name without a number gets 1, 2, ... appended.
         /// </summary>
@@ -341,11 +342,6 @@ namespace Nova.trAccess
             if (list.Count == 0)
             {
                 ShowMessage(str_SelectCabinetFirst, str_Title);
-                return;
-            }
-            if (radioButton_Manual.Checked && list.Count > 1)
-            {
-                ShowMessage(str_SelectOneCabinetToName, str_Title);
                 return;
             }
 

@@ -383,9 +383,8 @@ namespace Nova.trAccess
                     List<System.Drawing.Point> backPointList = null;
                     double cabinetZoomRatio;
 
-                    // errCount is reset for each run, but count is not reset here, so it keeps
-                    // growing across runs.
                     errCount = 0;            
+                    count = 0;
 
                     for (int m = 0; m < selectList.Count;m++)
                     {
@@ -673,8 +672,7 @@ namespace Nova.trAccess
 
                     SetStateInfo(count, errCount);
 
-                    // Only the result of the last coefficient read is checked here, not errCount.
-                    if(operres != DBOperationType.SUCCESS)
+                    if(errCount > 0)
                     {
                         ShowMessage(str_DividingFailure, str_Title);
                     }

@@ -62,6 +62,7 @@ namespace LedCorrection.Tests
             Select(0, 0, 1, 0, 0, 1, 1, 1);
             Split(SaveFileMode.SingleFileHas, target);
             Assert.Equal("The split is done.", LastMessage);
+            Assert.Equal("Cabinets: 4    Failed: 0", C<ToolStripStatusLabel>("toolStripStatusLabel_State").Text);
             Assert.Single(File.ReadAllLines(target), l => l == "Cabinet=C1");
             var db = ReadDb(target);
             for (int i = 0; i < 4; i++)
@@ -73,7 +74,7 @@ namespace LedCorrection.Tests
         [Theory]
         [InlineData("missing.db", "The target database does not exist.")]
         [InlineData("busy.edb", "A target database of type EDB or MDF cannot be written.")]
-        [InlineData("screen0trAccess.db", "The target database is not a cabinet database.")]
+        [InlineData("screen0.db", "The target database is not a cabinet database.")]
         public void SplitIntoAnExistingFile_RefusesOtherTargets(string target, string message)
         {
             Layout();
@@ -124,13 +125,14 @@ namespace LedCorrection.Tests
         [Fact]
         public void Split_MarksACabinetWhoseSliceCannotBeReadAndWritesTheOthers()
         {
-            Layout(badRow: 3);
+            Layout(badRow: 0);
             Split(SaveFileMode.SingleFile, Path.Combine(Dir, "out.db"));
+            Assert.Equal("The split ended with a failure.", LastMessage);
             var db = ReadDb(Path.Combine(Dir, "out.db"));
             Assert.Equal(3, db.Count);
-            AssertCabinet(db["C2"], Zones[1]);
-            Assert.Equal(Color.FromArgb(169, 169, 169).ToArgb(), Grid[0, 1].Style.BackColor.ToArgb());
-            Assert.Contains("1-1: Reading the screen's coefficients failed: DATAERROR", C<ListBox>("listBox_Record").Items.Cast<string>());
+            AssertCabinet(db["C4"], Zones[3]);
+            Assert.Equal(Color.FromArgb(169, 169, 169).ToArgb(), Grid[0, 0].Style.BackColor.ToArgb());
+            Assert.Contains("0-0: Reading the screen's coefficients failed: DATAERROR", C<ListBox>("listBox_Record").Items.Cast<string>());
         }
 
         [Fact]

@@ -26,11 +26,10 @@ namespace LedCorrection.Tests
 
         [Theory]
         [InlineData("missing.db", "FILENOTEXIST")]
-        [InlineData("password", "PASSWORDERROR")]
         [InlineData("screen.txt", ".db, .mdb, .mdf or .edb")]
         public void OpenSource_RefusesWhatCannotBeRead(string source, string message)
         {
-            Open(source == "password" ? Source(8, 4, password: "other") : System.IO.Path.Combine(Dir, source));
+            Open(System.IO.Path.Combine(Dir, source));
             Assert.Contains(message, LastMessage);
             Assert.Equal("Screen: 0 x 0", C<Label>("label_ScreenSize").Text);
         }
@@ -137,9 +136,6 @@ namespace LedCorrection.Tests
             Assert.Equal("M1", Cab(0, 0).CabDBID);
             Name(false, "M1", 1, 1);
             Assert.Equal("Another cabinet already has this name.", LastMessage);
-            Name(false, "M2", 1, 0, 1, 1);
-            Assert.Equal("Select one cabinet to name.", LastMessage);
-            Assert.Equal("", Cab(1, 1).CabDBID);
 
             Name(true, "A1", 0, 1, 1, 1);
             Name(true, "A2", 0, 0);

@@ -55,10 +55,10 @@ namespace LedCorrection.Tests
         }
 
         /// <summary>A full-screen source whose coefficient j of pixel (c, r) is r*1000 + c*10 + j + offset.</summary>
-        protected string Source(int cols, int rows, int k = 2, int offset = 0, int badRow = -1, string password = "trAccess")
+        protected string Source(int cols, int rows, int k = 2, int offset = 0, int badRow = -1)
         {
-            string path = Path.Combine(Dir, "screen" + offset + password + ".db");
-            var lines = new List<string> { "Type=FULLSCREEN", "Password=" + password, "Description=test", "PixelCols=" + cols, "PixelRows=" + rows, "CoefsPerPixel=" + k };
+            string path = Path.Combine(Dir, "screen" + offset + ".db");
+            var lines = new List<string> { "Type=FULLSCREEN", "Password=trAccess", "Description=test", "PixelCols=" + cols, "PixelRows=" + rows, "CoefsPerPixel=" + k };
             for (int r = 0; r < rows; r++)
             {
                 lines.Add(r == badRow ? "1 x" : string.Join(" ", Enumerable.Range(0, cols * k).Select(i => r * 1000 + i / k * 10 + i % k + offset)));
