@@ -47,6 +47,8 @@ namespace LedCorrection.Tests
             Assert.Equal(-2, _op.GetDeterminantMartrix(_square), 9);
             Assert.Equal(new double[] { -4.5, 7, -1.5, -2, 4, -1, 1.5, -2, 0.5 }, Flat(_op.GetInverseMartrix(_square)));
             Assert.Equal(new double[] { 9, -14, 3, 4, -8, 2, -3, 4, -1 }, Flat(_op.GetAdjointMartrix(_square)));
+            // A singular matrix has no inverse but still an adjoint.
+            Assert.Equal(new double[] { 6, -2, -3, 1 }, Flat(_op.GetAdjointMartrix(Make(2, 2, 1, 2, 3, 6))));
         }
 
         [Fact]

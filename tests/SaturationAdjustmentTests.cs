@@ -103,9 +103,13 @@ namespace LedCorrection.Tests
         [InlineData(75, 60, 50, 40, new[] { CameraLens.EvfDriveLens_Far3, CameraLens.EvfDriveLens_Far2, CameraLens.EvfDriveLens_Far2 })]
         // Area 293: one coarse and one fine step near.
         [InlineData(10, 10, 180, 130, new[] { CameraLens.EvfDriveLens_Near3, CameraLens.EvfDriveLens_Near1 })]
-        public void ImagingAreaIsAdjustedWithTheLens(int x, int y, int width, int height, CameraLens[] moves)
+        // The QSI camera's mono photos, shot through the X filter with no raw file.
+        [InlineData(75, 60, 50, 40, new[] { CameraLens.EvfDriveLens_Far3, CameraLens.EvfDriveLens_Far2, CameraLens.EvfDriveLens_Far2 }, true)]
+        public void ImagingAreaIsAdjustedWithTheLens(int x, int y, int width, int height, CameraLens[] moves, bool qsi = false)
         {
-            _run.UseCamera(new StandInCamera(_run.Photo(Color.FromArgb(102, 0, 0), new Rectangle(x, y, width, height)), _run.Photo(Color.FromArgb(102, 0, 0), SaturationRun.Screen)));
+            Color lit = qsi ? Color.FromArgb(204, 204, 204) : Color.FromArgb(102, 0, 0);
+            string[] photos = { _run.Photo(lit, new Rectangle(x, y, width, height)), _run.Photo(lit, SaturationRun.Screen) };
+            _run.UseCamera(qsi ? new CameraCtrl.QSICameratrl(photos) : new StandInCamera(photos));
             _run.Manager.SatuationConfig.BIsAuto = true;
             _run.Manager.SatuationConfig.AutoTimes = 1;
             _run.Manager.IsAutoArea = true;
@@ -118,6 +122,7 @@ namespace LedCorrection.Tests
             Assert.Equal(new[] { 100 }, areas);
             Assert.Equal(4, _run.Camera.FocusCount);
             Assert.All(_run.Ends, e => Assert.Equal(0u, e.ErrType));
+            Assert.Equal(!qsi, File.Exists(Path.Combine(StepDispatcher.StrFileFloder, "red.cr2")));
         }
 
         [Fact]

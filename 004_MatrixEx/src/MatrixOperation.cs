@@ -24,10 +24,31 @@ namespace MatrixEx
          */
         public Matrix GetAdjointMartrix(Matrix a)
         {
-            // Uses the identity adj(A) = |A|·A⁻¹, so it relies on GetInverseMartrix returning a
-            // matrix.
+            // Uses the identity adj(A) = |A|·A⁻¹; a singular matrix has no inverse, so its adjoint
+            // is built from the cofactors: adj(A)[j,i] = (-1)^(i+j)·|minor(i,j)|.
             double d = this.GetValue(a);//求完矩阵A的行列式的值
-            Matrix RetMartrix = this.Multiply(this.GetInverseMartrix(a), d); //返回矩阵A的伴随矩阵
+            Matrix inverse = this.GetInverseMartrix(a);
+            if (inverse == null)
+            {
+                Matrix adjoint = new Matrix(a.M, a.N);
+                for (int i = 0; i < a.M; i++)
+                {
+                    for (int j = 0; j < a.N; j++)
+                    {
+                        Matrix minor = new Matrix(a.M - 1, a.N - 1);//去掉第i行第j列的余子矩阵
+                        for (int k = 0; k < minor.M; k++)
+                        {
+                            for (int l = 0; l < minor.N; l++)
+                            {
+                                minor[k, l] = a[k < i ? k : k + 1, l < j ? l : l + 1];
+                            }
+                        }
+                        adjoint[j, i] = minor.M == 0 ? 1 : Math.Pow(-1, i + j) * this.GetValue(minor);
+                    }
+                }
+                return adjoint;
+            }
+            Matrix RetMartrix = this.Multiply(inverse, d); //返回矩阵A的伴随矩阵
             return RetMartrix; //返回最终计算结果
         }
         /*

@@ -1144,8 +1144,8 @@ namespace Nova.Correct.FullScreen.NewCorrect
                     DrawImage.DrawRectImage(imageFilePathLast, pbyGrayImage, null, _cameraInfo.NImageWidth, _cameraInfo.NImageHeight, currentColor);
                     pbyGrayImage = null;
                     string biomp = imageFilePathLast;
-                    // The copy goes two directory levels up: imageFilePathLast is cut to its
-                    // parent folder, then fileDirectory to that folder's parent. With fewer levels
+                    // The copy goes two directory levels up: the jpg's path is cut to its parent
+                    // folder, then fileDirectory to that folder's parent. With fewer levels
                     // fileDirectory stays empty.
                     int index = biomp.TrimEnd('\\').LastIndexOf('\\');
                     //已经到了根目录
@@ -1153,13 +1153,12 @@ namespace Nova.Correct.FullScreen.NewCorrect
                     if (index > 0)
                     {
                         fileDirectory = imageFilePathLast.Substring(0, index);
-                        imageFilePathLast = imageFilePathLast.Substring(0, index);
 
-                        biomp = imageFilePathLast;
+                        biomp = fileDirectory;
                         index = biomp.TrimEnd('\\').LastIndexOf('\\');
                         if (index > 0)
                         {
-                            fileDirectory = imageFilePathLast.Substring(0, index);
+                            fileDirectory = biomp.Substring(0, index);
                         }
                     }
                     try
@@ -2378,9 +2377,9 @@ namespace Nova.Correct.FullScreen.NewCorrect
                     displayInfo.UintRow = _visualAngleInfo.PixelRow;
                     displayInfo.CurrentCol = _visualAngleInfo.PixelCol / 2;
                     displayInfo.CurrentRow = _visualAngleInfo.PixelRow / 2;
-                    // Unlike the main loop, this capture always uses the non-QSI overload and the
+                    // As in the main loop, the QSI camera shoots through the X filter and needs no
                     // raw decode.
-                    returnValue = _calibrationImageCapture.GetCalibrationImage(imageFilePath, dColorType, _currentLedZoneInfo, draw, false, displayInfo, waitTimeCapture);
+                    returnValue = _isQSI ? _calibrationImageCapture.GetCalibrationImage(imageFilePath, dColorType, _currentLedZoneInfo, draw, false, displayInfo, waitTimeCapture, FilterWheelType.X) : _calibrationImageCapture.GetCalibrationImage(imageFilePath, dColorType, _currentLedZoneInfo, draw, false, displayInfo, waitTimeCapture);
                 }
                 else
                 {
@@ -2388,7 +2387,7 @@ namespace Nova.Correct.FullScreen.NewCorrect
                     displayInfo.UintRow = 1;
                     displayInfo.CurrentCol = 0;
                     displayInfo.CurrentRow = 0;
-                    returnValue = _calibrationImageCapture.GetCalibrationImage(imageFilePath, dColorType, _currentLedZoneInfo, draw, false, displayInfo, waitTimeCapture);
+                    returnValue = _isQSI ? _calibrationImageCapture.GetCalibrationImage(imageFilePath, dColorType, _currentLedZoneInfo, draw, false, displayInfo, waitTimeCapture, FilterWheelType.X) : _calibrationImageCapture.GetCalibrationImage(imageFilePath, dColorType, _currentLedZoneInfo, draw, false, displayInfo, waitTimeCapture);
                 }
                 if (_bIsCancel)
                 {
@@ -2406,7 +2405,7 @@ namespace Nova.Correct.FullScreen.NewCorrect
                 bool b = false;
                 try
                 {
-                    b = UnZip(imageFilePath);
+                    b = _isQSI || UnZip(imageFilePath);
                 }
                 catch (System.IO.IOException ex)
                 {
@@ -2431,7 +2430,7 @@ namespace Nova.Correct.FullScreen.NewCorrect
                     return (uint)ErrType.ERR_SATURATION_CANCELANALYSIS;
                 }
                 string filePath = Path.Combine(Path.GetDirectoryName(imageFilePath), Path.GetFileNameWithoutExtension(imageFilePath) + _cameraInfo.FileDecodeExtension);
-                returnValue = CameraImageProcessor.ReadImage(filePath, _cameraInfo, currentColor, ref pbyrorigImage);
+                returnValue = _isQSI ? CameraImageProcessor.ReadImageByQSI(imageFilePath, _cameraInfo, ref pbyrorigImage) : CameraImageProcessor.ReadImage(filePath, _cameraInfo, currentColor, ref pbyrorigImage);
                 if (returnValue != (uint)ErrType.ERR_SATURATION_NORMALEND)
                 {
                     return returnValue;
@@ -2453,7 +2452,7 @@ namespace Nova.Correct.FullScreen.NewCorrect
                 {
                     return (uint)ErrType.ERR_SATURATION_CANCELANALYSIS;
                 }
-                byte[] pbyGrayImage = CameraImageProcessor.ColorToGray(currentColor, _imageDataInfo.ImageDataBuffer, _cameraInfo.NImageWidth, _cameraInfo.NImageHeight);
+                byte[] pbyGrayImage = _isQSI ? CameraImageProcessor.ColorToGrayByQSI(_imageDataInfo.ImageDataBuffer, _cameraInfo.NImageWidth, _cameraInfo.NImageHeight) : CameraImageProcessor.ColorToGray(currentColor, _imageDataInfo.ImageDataBuffer, _cameraInfo.NImageWidth, _cameraInfo.NImageHeight);
                 string imageFilePathLast = Path.Combine(Path.GetDirectoryName(filePath), fileName + ".jpg");
                 DrawImage.DrawRectImage(imageFilePathLast, pbyGrayImage, null, _cameraInfo.NImageWidth, _cameraInfo.NImageHeight, currentColor);
                 pbyGrayImage = null;
@@ -2464,13 +2463,12 @@ namespace Nova.Correct.FullScreen.NewCorrect
                 if (index > 0)
                 {
                     fileDirectory = imageFilePathLast.Substring(0, index);
-                    imageFilePathLast = imageFilePathLast.Substring(0, index);
 
-                    biomp = imageFilePathLast;
+                    biomp = fileDirectory;
                     index = biomp.TrimEnd('\\').LastIndexOf('\\');
                     if (index > 0)
                     {
-                        fileDirectory = imageFilePathLast.Substring(0, index);
+                        fileDirectory = biomp.Substring(0, index);
                     }
                 }
                 try

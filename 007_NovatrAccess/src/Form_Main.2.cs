@@ -293,7 +293,7 @@ namespace Nova.trAccess
                     data.StarPixelRows = 0;
                     data.IsShowText = true;
                     data.BackColor = System.Drawing.Color.FromArgb(0, 255, 154);
-                    data.Textfont = new System.Drawing.Font("宋体", 8);
+                    data.Textfont = data.Textfont ?? new System.Drawing.Font("宋体", 8);
                     data.TextfontColor = Color.Black;
                     correctDataGrideView.ModifyDataGridValue(strkey);
                 }

@@ -388,10 +388,10 @@ namespace Nova.trAccess
 
                     for (int m = 0; m < selectList.Count;m++)
                     {
-                        // This exit leaves the processing dialog and any open target database as
-                        // they are.
                         if (_isDividingExit)
                         {
+                            _iFullScreenAccessorTarget.CloseDatabase();
+                            CloseProcessingText();
                             return;
                         }
 
@@ -533,6 +533,8 @@ namespace Nova.trAccess
                             RefreshProcessText(str_ReadCabinetCoefFail + cabInfo.CabDBID);
                             if (_isDividingExit)
                             {
+                                _iFullScreenAccessorTarget.CloseDatabase();
+                                CloseProcessingText();
                                 return;
                             }
                             else
@@ -639,9 +641,11 @@ namespace Nova.trAccess
                         {
                             errCount++;
                             AddRecordInfo(key, str_WriteCoefFail + operResult.ToString());
-                            // A write failure closes the target even in single-file mode, and the
-                            // loop then goes on with later cabinets.
-                            _iFullScreenAccessorTarget.CloseDatabase();
+                            // In single-file mode the target stays open for the later cabinets.
+                            if (_saveFileMode == SaveFileMode.MultyFile)
+                            {
+                                _iFullScreenAccessorTarget.CloseDatabase();
+                            }
                             cabInfo.BackColor = Color.FromArgb(169, 169, 169);
                             ((CorrectCommonDataGridView)correctDataGrideView).ModifyCellBackColor(key, Color.FromArgb(169, 169, 169));
                             continue;
@@ -687,6 +691,7 @@ namespace Nova.trAccess
                 catch (Exception ex)
                 {
                     ShowMessage(ex.Message, str_Title);
+                    _iFullScreenAccessorTarget.CloseDatabase();
                     CloseProcessingText();
                 }
             }
@@ -728,11 +733,10 @@ namespace Nova.trAccess
 
                 bool isHas = false;
 
-                // IndexOf never returns less than -1, so this test never holds and isHas is set
-                // whenever symbol is non-empty.
+                // isHas is set when the name holds any of the symbols.
                 for (int i = 0; i < symbol.Length; i++)
                 {
-                    if (currentName.IndexOf(symbol[i]) < -1)
+                    if (currentName.IndexOf(symbol[i]) == -1)
                     {
                         continue;
                     }
@@ -744,6 +748,7 @@ namespace Nova.trAccess
 
                 if (!isHas)
                 {
+                    _notExistNumber = false;
                     GetCabinetName(currentName, currentName.ToCharArray().Length);
                     return;
                 }
@@ -825,7 +830,7 @@ namespace Nova.trAccess
                     {
                         if (comboBox_SelectStartVertex.SelectedItem != null)
                         {
-                            if (_preSelectList[1] != comboBox_SelectStartVertex.SelectedItem.ToString())
+                            if (_preSelectList.Count < 2 || _preSelectList[1] != comboBox_SelectStartVertex.SelectedItem.ToString())
                             {
                                 allNameList.Clear();
                             }

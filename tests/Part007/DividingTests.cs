@@ -24,7 +24,11 @@ namespace LedCorrection.Tests
             SetResolution(5, 1, 1, 0);
             SetResolution(5, 3, 0, 1);
             SetResolution(3, 3, 1, 1);
-            Name(true, "C1", 0, 0, 1, 0, 0, 1, 1, 1);
+            Name(false, "C1", 0, 0);
+            Name(false, "C2", 1, 0);
+            Name(false, "C3", 0, 1);
+            Name(false, "C4", 1, 1);
+            Select(0, 0, 1, 0, 0, 1, 1, 1);
         }
 
         private static readonly int[][] Zones = { new[] { 0, 0, 2, 0 }, new[] { 3, 0, 7, 0 }, new[] { 0, 1, 4, 3 }, new[] { 5, 1, 7, 3 } };

@@ -123,8 +123,11 @@ namespace LedCorrection.Tests
 
             C<ComboBox>("comboBox_SelectStartVertex").SelectedIndex = 0;
             C<ComboBox>("comboBox_SetCabinetNameMode").SelectedIndex = 0;
-            Name(true, "Cab", 1, 0, 0, 0);
-            Assert.Equal(new[] { "Cab1", "Cab2" }, new[] { Cab(0, 0).CabDBID, Cab(1, 0).CabDBID });
+            Name(true, "Cab-", 1, 0, 0, 0);
+            Assert.Equal(new[] { "Cab-1", "Cab-2" }, new[] { Cab(0, 0).CabDBID, Cab(1, 0).CabDBID });
+            // A name without '-' or '_' keeps its whole length as the number's width.
+            Name(true, "C7", 1, 0, 0, 0);
+            Assert.Equal(new[] { "C07", "C08" }, new[] { Cab(0, 0).CabDBID, Cab(1, 0).CabDBID });
             Assert.Empty(Messages);
         }
 
